@@ -53,7 +53,7 @@ namespace Sitecore.Data.Items
     public string Path => this.Parent?.Path + "/" + this.Name;
     public string Uri => this.Database.Name + ":" + this.Path;
 
-    // The stand-in's items have no fields or versions, so a clone is a new item stamped now.
+    // A new item stamped now; the stand-in copies no children, whatever deep says.
     public Item CloneTo(Item destination, string name, bool deep) => new Item(name, destination, DateTime.Now) { IsBucketable = this.IsBucketable };
 
     public void MoveTo(Item destination)
