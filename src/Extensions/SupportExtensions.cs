@@ -29,21 +29,21 @@ namespace Sitecore.Support.Extensions
     {
       // Both an empty name and a name with no configured connection string throw, each with the
       // same message.
-      string connectionString = database.ConnectionStringName;
+      string connectionStringName = database.ConnectionStringName;
       string exceptionMessage = "SupportExtensions, invalid ConnectionStringName. Database: " + database.Name;
 
+      if (string.IsNullOrEmpty(connectionStringName))
+      {
+        throw new InvalidOperationException(exceptionMessage);
+      }
+
+      string connectionString = Settings.GetConnectionString(connectionStringName);
       if (string.IsNullOrEmpty(connectionString))
       {
         throw new InvalidOperationException(exceptionMessage);
       }
 
-      string connectionString2 = Settings.GetConnectionString(connectionString);
-      if (string.IsNullOrEmpty(connectionString2))
-      {
-        throw new InvalidOperationException(exceptionMessage);
-      }
-
-      return new SqlServerDataApi(connectionString2);
+      return new SqlServerDataApi(connectionString);
     }
   }
 }
