@@ -17,11 +17,7 @@ namespace Sitecore.Support.Buckets.Pipelines.ItemOperations.CloneItem
     /// </summary>
     internal Item CloneItem(Item source, Item target, bool deep)
     {
-      Log.Audit(this, "Clone item: {0}", new string[]
-      {
-        AuditFormatter.FormatItem(source),
-          target.Uri.ToString()
-      });
+      Log.Audit(this, "Clone item: {0}", AuditFormatter.FormatItem(source), target.Uri.ToString());
 
       string copyOfName = ItemUtil.GetCopyOfName(target, source.Name);
       return source.CloneTo(target, copyOfName, deep);
